@@ -1,0 +1,17 @@
+using System;
+
+/// <summary>
+/// Same shape as the other language tables: int id to text.
+/// </summary>
+[Serializable]
+public class LanguageYingyuInfo
+{
+	public int id;
+	public string language;
+}
+
+[Serializable]
+public class LanguageYingyuTable : TableAsset<int, LanguageYingyuInfo>
+{
+	
+}
