@@ -4,7 +4,7 @@ using System;
 /// Row type AudioInfo, keyed by an int id; adds nothing beyond TableAsset.
 /// </summary>
 [Serializable]
-public class AudioTable : TableAsset<int, AudioInfo>
+public partial class AudioTable : TableAsset<int, AudioInfo>
 {
     
 }

@@ -35,5 +35,5 @@ public class AudioInfo {
     }
 }
 
-public class AudioTable : TableAsset<int, AudioInfo> {
+public partial class AudioTable : TableAsset<int, AudioInfo> {
 }
