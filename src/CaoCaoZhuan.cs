@@ -149,6 +149,8 @@ public class CaoCaoZhuan : MonoBehaviour
 
 	void Start()
 	{
+		OpenMoiveButton(false);
+
 		//视频初始化是否加载完成
 		if (AllInOneSDK.RewardAdPreloaded) 
 		{
@@ -171,8 +173,6 @@ public class CaoCaoZhuan : MonoBehaviour
 
 		//--------------商店界面初始化-------------
 		InitShopUi();
-
-		OpenMoiveButton(false);
 	}
 
 
