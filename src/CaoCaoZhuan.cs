@@ -137,6 +137,8 @@ public class CaoCaoZhuan : MonoBehaviour
 	public Object m_goldPrefab;				//金币实例
 	public Transform m_goldEndObject;		//金币终结点
 
+	public string m_serverUrl = "http://game.example:88";	//排行服务器地址
+
 	public AudioSource m_roleRunAudio;	//角色跑动时的声音
 	private Transform m_roleRunEffect; //角色跑动时的效果
 	private List<ParticleSystem> m_roleRunEffectParticleList;  //角色跑动的效果列表
@@ -1427,7 +1429,7 @@ public class CaoCaoZhuan : MonoBehaviour
 		string p_strDeviceID = SystemInfo.deviceUniqueIdentifier;
 
 		string content = "role_id=" + p_strDeviceID + "&circle=" + bestRound;
-		string sendContent = "http://game.example:88/zjtlOperate/insertex?" + content + "&ip=127.0.0.1";
+		string sendContent = m_serverUrl + "/zjtlOperate/insertex?" + content + "&ip=127.0.0.1";
 		Debug.Log ("SendDataToServer  sendContent = " + sendContent);
 
 		transform.GetComponent<HttpTool> ().Get (sendContent, SendScoreCallback);
@@ -1438,7 +1440,7 @@ public class CaoCaoZhuan : MonoBehaviour
 	{
 		string p_strDeviceID = SystemInfo.deviceUniqueIdentifier;
 
-		string getRankUrl = "http://game.example:88/zjtlOperate/selects?role_id=" + p_strDeviceID;
+		string getRankUrl = m_serverUrl + "/zjtlOperate/selects?role_id=" + p_strDeviceID;
 		transform.GetComponent<HttpTool> ().Get (getRankUrl, SendRankCallback);
 	}
 
