@@ -432,8 +432,8 @@ public class CaoCaoZhuan : MonoBehaviour
 					MainTitleUiScript.m_hasSpinsList.Add(p_itemInfo.id);
 				}
 				PlayerPrefs.SetInt("SPINID_" + p_itemInfo.id,p_itemInfo.id);
-				RefreshShopUi();
 				MainTitleUiScript.AddGold(-int.Parse (p_itemInfo.gold));	
+				RefreshShopUi();
 				ShowNotice (MainTitleUiScript.m_languageTool.Word (23));
 			}
 		}
