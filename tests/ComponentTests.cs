@@ -57,6 +57,7 @@ public class ComponentTests
 		FramesUntil(() => p_answer != null);
 		Assert.Equal("{\"ok\":1}", p_answer);
 		Assert.Equal("{\"a\":2}", p_received);
+		UnityEngine.Object.Destroy(p_http.gameObject);
 	}
 
 	[Fact]
@@ -70,6 +71,7 @@ public class ComponentTests
 		p_http.Request();
 		FramesUntil(() => false);
 		Assert.Equal(1, p_timeOuts);
+		UnityEngine.Object.Destroy(p_http.gameObject);
 	}
 
 	[Fact]
