@@ -87,20 +87,17 @@ public class ShopTests
 	[Fact]
 	public void SelectingATopMakesItTheOneThatSpins()
 	{
-		GameScene p_scene = new GameScene();
+		using GameScene p_scene = new GameScene();
 		PlayerPrefs.SetInt(GameTool.SAVE_SPIN_LIST + 2, 2);
 		p_scene.Play();
-		using (p_scene)
-		{
-			Assert.True(Commands.Click("ButtonShop"));
-			Assert.True(Commands.Click("ShopGrid/2/ButtonSelect"));
-			Assert.Equal(2, PlayerPrefs.GetInt(GameTool.SAVE_USE_SPIN));
-			Assert.False(p_scene["Game/ShopUi"].activeSelf);
-			Assert.True(p_scene["Tuoluo/Top2"].activeSelf);
-			Assert.False(p_scene["Tuoluo/Top1"].activeSelf);
-			Commands.Swipe(720);
-			Assert.StartsWith("top2_", p_scene["Tuoluo/Top2"].GetComponent<AudioSource>().clip.name);
-		}
+		Assert.True(Commands.Click("ButtonShop"));
+		Assert.True(Commands.Click("ShopGrid/2/ButtonSelect"));
+		Assert.Equal(2, PlayerPrefs.GetInt(GameTool.SAVE_USE_SPIN));
+		Assert.False(p_scene["Game/ShopUi"].activeSelf);
+		Assert.True(p_scene["Tuoluo/Top2"].activeSelf);
+		Assert.False(p_scene["Tuoluo/Top1"].activeSelf);
+		Commands.Swipe(720);
+		Assert.StartsWith("top2_", p_scene["Tuoluo/Top2"].GetComponent<AudioSource>().clip.name);
 	}
 
 	[Fact]
