@@ -115,6 +115,7 @@ public class ClientAsyncHttp : MonoBehaviour
         _webRequest.ContentType = "application/json;charset=UTF-8";
         _webRequest.KeepAlive = false;
         _webRequest.Proxy = null;
+        _webRequest.AllowWriteStreamBuffering = false;
 
         _webRequest.BeginGetRequestStream(new AsyncCallback(GetRequestStreamCallback), _webRequest);
     }

@@ -75,6 +75,19 @@ public class ComponentTests
 	}
 
 	[Fact]
+	public void ClientAsyncHttpCallsConnectFailedOnceWhenRefused()
+	{
+		int p_failures = 0;
+		ClientAsyncHttp p_http = ClientAsyncHttp.Create("http://127.0.0.1:" + FreePort() + "/x", "{}", p => { }, 5f);
+		p_http.OnConnectFailed = () => p_failures++;
+		p_http.Request();
+		FramesUntil(() => p_failures > 0);
+		Engine.Frame();
+		Assert.Equal(1, p_failures);
+		UnityEngine.Object.Destroy(p_http.gameObject);
+	}
+
+	[Fact]
 	public void NumberObjectShowsDigitsRightToLeftAndTweens()
 	{
 		GameObject p_object = new GameObject("Number");
