@@ -16,14 +16,15 @@ public static class Commands
 		if (p_words.Length == 0)
 			return;
 		float p_number;
+		float p_step = 30;
 		switch (p_words[0])
 		{
 			case "click" when p_words.Length == 2:
 				if (!Click(p_words[1]))
 					Console.WriteLine("no active object at " + p_words[1]);
 				break;
-			case "swipe" when p_words.Length == 2 && float.TryParse(p_words[1], out p_number):
-				Swipe(p_number);
+			case "swipe" when float.TryParse(p_words.ElementAtOrDefault(1), out p_number) && (p_words.Length == 2 || float.TryParse(p_words[2], out p_step) && p_step > 0):
+				Swipe(p_number, p_step);
 				break;
 			case "wait" when p_words.Length == 2 && float.TryParse(p_words[1], out p_number):
 				Wait(p_number);
@@ -32,11 +33,15 @@ public static class Commands
 				if (!Set(p_words[1], p_words[2]))
 					Console.WriteLine("no dropdown or toggle at " + p_words[1] + " for " + p_words[2]);
 				break;
-			case "show":
+			case "show" when p_words.Length == 1:
 				Show();
 				break;
+			case "show" when p_words.Length == 2:
+				if (!Show(p_words[1]))
+					Console.WriteLine("no active object at " + p_words[1]);
+				break;
 			default:
-				Console.WriteLine("unknown command: " + p_line + " (click PATH, swipe DEGREES, wait SECONDS, set PATH VALUE, show)");
+				Console.WriteLine("unknown command: " + p_line + " (click PATH, swipe DEGREES [STEP], wait SECONDS, set PATH VALUE, show [PATH])");
 				break;
 		}
 	}
@@ -125,15 +130,38 @@ public static class Commands
 		Input.touchCount = 0;
 	}
 
+	static string PathOf(Transform p_transform)
+	{
+		string p_path = p_transform.name;
+		for (Transform p_parent = p_transform.parent; p_parent != null; p_parent = p_parent.parent)
+			p_path = p_parent.name + "/" + p_path;
+		return p_path;
+	}
+
 	// Each active Text as "path: text".
 	public static void Show()
 	{
 		foreach (Text p_text in Object.FindObjectsOfType<Text>())
-		{
-			string p_path = p_text.name;
-			for (Transform p_parent = p_text.transform.parent; p_parent != null; p_parent = p_parent.parent)
-				p_path = p_parent.name + "/" + p_path;
-			Console.WriteLine(p_path + ": " + p_text.text);
-		}
+			Console.WriteLine(PathOf(p_text.transform) + ": " + p_text.text);
+	}
+
+	// The object at PATH and every object below it as "path: active|inactive", then its local
+	// rotation when that is not zero.
+	public static bool Show(string p_path)
+	{
+		GameObject p_object = Find(p_path);
+		if (p_object == null)
+			return false;
+		ShowTree(p_object.transform);
+		return true;
+	}
+
+	static void ShowTree(Transform p_transform)
+	{
+		Vector3 p_euler = p_transform.localEulerAngles;
+		Console.WriteLine(PathOf(p_transform) + ": " + (p_transform.gameObject.activeInHierarchy ? "active" : "inactive")
+			+ (p_euler == Vector3.zero ? "" : string.Format(" ({0:0.#}, {1:0.#}, {2:0.#})", p_euler.x, p_euler.y, p_euler.z)));
+		for (int i = 0; i < p_transform.childCount; i++)
+			ShowTree(p_transform.GetChild(i));
 	}
 }
