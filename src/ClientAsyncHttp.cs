@@ -136,7 +136,7 @@ public class ClientAsyncHttp : MonoBehaviour
         }
         catch (Exception ex)
         {
-            if (ex.GetType() == typeof(WebException))
+            if (ex.GetType() == typeof(WebException) && !_isTimeOutTriggered)
                 _isConnectFailedTriggered = true;
 
             Debug.LogFormat("GetRequestStreamCallback Failed! {0}", ex);
@@ -154,7 +154,10 @@ public class ClientAsyncHttp : MonoBehaviour
         }
         catch (Exception ex)
         {
-            throw ex;
+            if (ex.GetType() == typeof(WebException) && !_isTimeOutTriggered)
+                _isConnectFailedTriggered = true;
+
+            Debug.LogFormat("OnRequestServerResponse Failed! {0}", ex);
         }
     }
 
@@ -176,6 +179,7 @@ public class ClientAsyncHttp : MonoBehaviour
         else
         {
             Debug.LogFormat("<color=yellow>接收请求失败，状态{0}</color>", response.StatusCode);
+            response.Close();
         }
     }
 }

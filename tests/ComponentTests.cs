@@ -66,25 +66,39 @@ public class ComponentTests
 		string p_url;
 		using HttpListener p_listener = Listen(out p_url);
 		int p_timeOuts = 0;
+		int p_failures = 0;
 		ClientAsyncHttp p_http = ClientAsyncHttp.Create(p_url, "{}", p => { }, 0.2f);
 		p_http.OnRequestTimeOut = () => p_timeOuts++;
+		p_http.OnConnectFailed = () => p_failures++;
 		p_http.Request();
 		FramesUntil(() => false);
 		Assert.Equal(1, p_timeOuts);
+		Assert.Equal(0, p_failures);
 		UnityEngine.Object.Destroy(p_http.gameObject);
 	}
 
 	[Fact]
-	public void ClientAsyncHttpCallsConnectFailedOnceWhenRefused()
+	public void ClientAsyncHttpCallsConnectFailedOnceWhenRefusedOrAnsweredWithAnError()
 	{
-		int p_failures = 0;
-		ClientAsyncHttp p_http = ClientAsyncHttp.Create("http://127.0.0.1:" + FreePort() + "/x", "{}", p => { }, 5f);
-		p_http.OnConnectFailed = () => p_failures++;
-		p_http.Request();
-		FramesUntil(() => p_failures > 0);
-		Engine.Frame();
-		Assert.Equal(1, p_failures);
-		UnityEngine.Object.Destroy(p_http.gameObject);
+		string p_url;
+		using HttpListener p_listener = Listen(out p_url);
+		Task.Run(() =>
+		{
+			HttpListenerContext p_context = p_listener.GetContext();
+			p_context.Response.StatusCode = 500;
+			p_context.Response.Close();
+		});
+		foreach (string p_target in new[] { "http://127.0.0.1:" + FreePort() + "/x", p_url })
+		{
+			int p_failures = 0;
+			ClientAsyncHttp p_http = ClientAsyncHttp.Create(p_target, "{}", p => { }, 5f);
+			p_http.OnConnectFailed = () => p_failures++;
+			p_http.Request();
+			FramesUntil(() => p_failures > 0);
+			Engine.Frame();
+			Assert.Equal(1, p_failures);
+			UnityEngine.Object.Destroy(p_http.gameObject);
+		}
 	}
 
 	[Fact]
