@@ -62,7 +62,7 @@ public class MainTitleUiScript : MonoBehaviour
                 int spinId = PlayerPrefs.GetInt(GameTool.SAVE_SPIN_LIST + itemInfo.id, 0);
                 if (spinId > 0)
                 {
-                    m_hasSpinsList.Add(spinId);
+                    m_hasSpinsList.Add(itemInfo.id);
                 }
             }
             //购买部份

@@ -25,7 +25,7 @@ public class GameTests
 		PlayerPrefs.SetInt(GameTool.SAVE_GOLD, 120);
 		PlayerPrefs.SetInt(GameTool.SAVE_BEST, 7);
 		PlayerPrefs.SetInt(GameTool.SAVE_BG_ID, 2);
-		PlayerPrefs.SetInt(GameTool.SAVE_SPIN_LIST + 2, 2);
+		PlayerPrefs.SetInt(GameTool.SAVE_SPIN_LIST + 2, 1);
 		PlayerPrefs.SetInt(GameTool.SAVE_USE_SPIN, 2);
 		p_scene.Play();
 		Assert.False(p_scene["MainTitle"].activeSelf);
