@@ -573,6 +573,15 @@ public class CaoCaoZhuan : MonoBehaviour
 		speedSlider.onValueChanged.RemoveAllListeners ();
 		weightSlider.onValueChanged.RemoveAllListeners ();
 		qualitySlider.onValueChanged.RemoveAllListeners ();
+		m_viewButton.onClick.RemoveAllListeners ();
+		m_viewBackButton.onClick.RemoveAllListeners ();
+		m_shopButton.onClick.RemoveAllListeners ();
+		m_shopBackButton.onClick.RemoveAllListeners ();
+		m_accountExitButton.onClick.RemoveAllListeners ();
+		m_gameMoiveButton.onClick.RemoveAllListeners ();
+		m_shopMoiveButton.onClick.RemoveAllListeners ();
+		m_accountMoiveButton.onClick.RemoveAllListeners ();
+		m_accountButton.onClick.RemoveAllListeners ();
 
 
 	}

@@ -96,6 +96,12 @@ public class GameTests
 		Assert.True(Commands.Click("ButtonExit"));
 		Assert.True(p_scene["MainTitle"].activeSelf);
 		Assert.False(p_scene["Game"].activeSelf);
+		p_scene.Play();
+		Commands.Swipe(720);
+		p_scene.WaitForResult();
+		int p_score = int.Parse(p_scene.Text("Game/Result/Score"));
+		Assert.True(Commands.Click("ButtonAgain"));
+		Assert.Equal(p_score / 8 + 3, p_scene.Children("Game/GameUi/LeftUi", "GoldResultObject(Clone)"));
 	}
 
 	[Fact]
