@@ -42,8 +42,8 @@ public class SDKEventFramework
             for (int i = 0; i < actions.Count; i++)
             {
                 // A destroyed Unity object's ToString returns "null", so handlers on dead
-                // components are pruned here; a static handler has a null Target and throws.
-                if (actions[i].Target.ToString().Equals("null"))
+                // components are pruned here; a static handler has a null Target and is kept.
+                if (actions[i].Target != null && actions[i].Target.ToString().Equals("null"))
                 {
                     UnregisterEvent(eventName, actions[i]);
                     // Removal shifts later entries down, so the index steps back to avoid skipping

@@ -68,6 +68,8 @@ public class TableTests
 	{
 		public readonly List<object> m_got = new List<object>();
 		public void OnEvent(object p_param) { m_got.Add(p_param); }
+		public static readonly List<object> s_got = new List<object>();
+		public static void OnStaticEvent(object p_param) { s_got.Add(p_param); }
 	}
 
 	[Fact]
@@ -78,13 +80,16 @@ public class TableTests
 		List<object> p_got = new List<object>();
 		Action<object> p_kept = p => p_got.Add(p);
 		SDKEventFramework.RegisterEvent("TestEvent", p_dead.OnEvent);
+		SDKEventFramework.RegisterEvent("TestEvent", Listener.OnStaticEvent);
 		SDKEventFramework.RegisterEvent("TestEvent", p_kept);
 		SDKEventFramework.SendEvent("TestEvent", 1);
 		UnityEngine.Object.Destroy(p_object);
 		SDKEventFramework.SendEvent("TestEvent", 2);
 		SDKEventFramework.UnregisterEvent("TestEvent", p_kept);
+		SDKEventFramework.UnregisterEvent("TestEvent", Listener.OnStaticEvent);
 		SDKEventFramework.SendEvent("TestEvent", 3);
 		Assert.Equal(new object[] { 1 }, p_dead.m_got);
 		Assert.Equal(new object[] { 1, 2 }, p_got);
+		Assert.Equal(new object[] { 1, 2 }, Listener.s_got);
 	}
 }
