@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
@@ -280,7 +281,7 @@ public class CaoCaoZhuan : MonoBehaviour
 			Button p_buttonSelect = p_object.transform.FindChild ("ButtonSelect").GetComponent<Button>();
 			p_buttonSelect.onClick.AddListener (m_audioManager.FindChild ("AudioButtonPress").GetComponent<AudioSource>().Play);
 
-			float p_gold = float.Parse (p_itemInfo.gold);
+			float p_gold = float.Parse (p_itemInfo.gold, CultureInfo.InvariantCulture);
 			if (p_gold > 999.99f) 
 			{
 				p_buttonBuy.transform.FindChild ("Text").GetComponent<Text> ().text = (p_gold / 1000f).ToString () + "K";
@@ -403,7 +404,7 @@ public class CaoCaoZhuan : MonoBehaviour
 	{		
 		int p_id = int.Parse (_button.transform.parent.gameObject.name);
 		ItemInfo p_itemInfo = TableManager.GetInstance ().itemTable.GetById (p_id);
-		if (float.Parse (p_itemInfo.gold) > MainTitleUiScript.m_gold) 
+		if (float.Parse (p_itemInfo.gold, CultureInfo.InvariantCulture) > MainTitleUiScript.m_gold) 
 		{
 			ShowNotice (MainTitleUiScript.m_languageTool.Word (21));
 		}
@@ -496,7 +497,7 @@ public class CaoCaoZhuan : MonoBehaviour
 				p_child.transform.FindChild ("ButtonBuy").gameObject.SetActive (true);
 				p_child.transform.FindChild ("ButtonSelect").gameObject.SetActive (false);
 			}
-			if (float.Parse (p_itemInfo.gold) > MainTitleUiScript.m_gold) 
+			if (float.Parse (p_itemInfo.gold, CultureInfo.InvariantCulture) > MainTitleUiScript.m_gold) 
 			{
 				p_child.transform.FindChild ("ButtonBuy/Text").GetComponent<Text> ().color = Color.red;
 			} 

@@ -27,9 +27,7 @@ public class ItemInfo
 		float[] result = new float[3];
 		var s = coordinates.Split (',');
 		for (int i = 0; i < s.Length; i++) {
-			// float.Parse uses the current culture, so "1.5,2,3" can fail where the decimal
-			// separator is a comma.
-			result [i] = float.Parse (s [i]);
+			result [i] = float.Parse (s [i], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return result;
 	}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -64,6 +65,8 @@ public class ShopTests
 	[Fact]
 	public void BuyingThroughTheStoreUnlocksOnlyWhenPaid()
 	{
+		CultureInfo p_culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		using GameScene p_scene = OpenShop(1);
 		Assert.True(Commands.Click("ShopGrid/3/ButtonBuy"));
 		Assert.False(Owned(p_scene, 3));
@@ -72,6 +75,7 @@ public class ShopTests
 		Assert.True(Owned(p_scene, 3));
 		Assert.Equal("Unlocked", p_scene.Text("Game/Notice/Text"));
 		Assert.True(IAPDemo1.Instance.m_Controller.products.all[0].hasReceipt);
+		CultureInfo.CurrentCulture = p_culture;
 	}
 
 	[Fact]

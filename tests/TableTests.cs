@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -35,6 +36,10 @@ public class TableTests
 	public void ItemInfoSplitsCoordinatesAndSounds()
 	{
 		Assert.Equal(new[] { 1f, 2.5f, 0f }, Item(1, 1).GetCoordinates());
+		CultureInfo p_culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Assert.Equal(new[] { 1f, 2.5f, 0f }, Item(1, 1).GetCoordinates());
+		CultureInfo.CurrentCulture = p_culture;
 		ItemInfo p_tooMany = Item(1, 1);
 		p_tooMany.coordinates = "1,2,3,4";
 		Assert.Throws<IndexOutOfRangeException>(() => p_tooMany.GetCoordinates());
