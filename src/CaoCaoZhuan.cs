@@ -852,11 +852,11 @@ public class CaoCaoZhuan : MonoBehaviour
 		role.transform.Rotate (0, 0, spd * currDir);
 
 		//---------------角色速度不为0及刷新UI-----------------
-		if (role.transform.localRotation.eulerAngles.z - m_oldRoleRunZ > 30) 
+		if (Mathf.Abs (Mathf.DeltaAngle (m_oldRoleRunZ, role.transform.localRotation.eulerAngles.z)) > 30) 
 		{
 			RunAudioManager ();
+			m_oldRoleRunZ = role.transform.localRotation.eulerAngles.z;
 		}
-		m_oldRoleRunZ = role.transform.localRotation.eulerAngles.z;
 
 		if (!m_pointDown) 
 		{

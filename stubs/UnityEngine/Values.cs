@@ -47,6 +47,8 @@ namespace UnityEngine
 	{
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static int Abs(int value) { return Math.Abs(value); }
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static float DeltaAngle(float current, float target) { float d = (target - current) % 360f; return d > 180f ? d - 360f : d < -180f ? d + 360f : d; }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
 	}
