@@ -161,9 +161,9 @@ public class CaoCaoZhuan : MonoBehaviour
 		}
 
 		//注册视频接口
-		SDKEventFramework.RegisterEvent("OnRewardAdPreload", this.ReloadMoiveFinishCallback);
-		SDKEventFramework.RegisterEvent ("OnRewardAdStatus", this.PlayMoiveFinishCallback);
-		SDKEventFramework.RegisterEvent ("OnRewardAdLoadFailed", this.ReloadMoiveFailCallback);
+		SDKEventFramework.RegisterEvent(AdEvent.OnRewardAdPreload, this.ReloadMoiveFinishCallback);
+		SDKEventFramework.RegisterEvent (AdEvent.OnRewardAdStatus, this.PlayMoiveFinishCallback);
+		SDKEventFramework.RegisterEvent (AdEvent.OnRewardAdLoadFailed, this.ReloadMoiveFailCallback);
 
 		m_mask = this.transform.FindChild ("Mask").gameObject;
 		m_mask.SetActive (false);
@@ -182,9 +182,9 @@ public class CaoCaoZhuan : MonoBehaviour
 	//注销视频接口
 	void OnDestroy()
 	{
-		SDKEventFramework.UnregisterEvent ("OnRewardAdPreload", this.ReloadMoiveFinishCallback);
-		SDKEventFramework.UnregisterEvent ("OnRewardAdStatus", this.PlayMoiveFinishCallback);
-		SDKEventFramework.UnregisterEvent ("OnRewardAdLoadFailed", this.ReloadMoiveFailCallback);
+		SDKEventFramework.UnregisterEvent (AdEvent.OnRewardAdPreload, this.ReloadMoiveFinishCallback);
+		SDKEventFramework.UnregisterEvent (AdEvent.OnRewardAdStatus, this.PlayMoiveFinishCallback);
+		SDKEventFramework.UnregisterEvent (AdEvent.OnRewardAdLoadFailed, this.ReloadMoiveFailCallback);
 	}
 
 
@@ -420,7 +420,7 @@ public class CaoCaoZhuan : MonoBehaviour
 						{
 							MainTitleUiScript.m_hasSpinsList.Add(p_itemInfo.id);
 						}
-						PlayerPrefs.SetInt("SPINID_" + p_itemInfo.id,p_itemInfo.id);
+						PlayerPrefs.SetInt(GameTool.SAVE_SPIN_LIST + p_itemInfo.id,p_itemInfo.id);
 						RefreshShopUi();
 						ShowNotice (MainTitleUiScript.m_languageTool.Word (23));	
 					}
@@ -432,7 +432,7 @@ public class CaoCaoZhuan : MonoBehaviour
 				{
 					MainTitleUiScript.m_hasSpinsList.Add(p_itemInfo.id);
 				}
-				PlayerPrefs.SetInt("SPINID_" + p_itemInfo.id,p_itemInfo.id);
+				PlayerPrefs.SetInt(GameTool.SAVE_SPIN_LIST + p_itemInfo.id,p_itemInfo.id);
 				MainTitleUiScript.AddGold(-int.Parse (p_itemInfo.gold));	
 				RefreshShopUi();
 				ShowNotice (MainTitleUiScript.m_languageTool.Word (23));
@@ -445,7 +445,7 @@ public class CaoCaoZhuan : MonoBehaviour
 	void OnClickShopSelectButton(GameObject _button)
 	{
 		int p_id = int.Parse (_button.transform.parent.gameObject.name);
-		PlayerPrefs.SetInt ("SAVE_USE_SPIN", p_id);
+		PlayerPrefs.SetInt (GameTool.SAVE_USE_SPIN, p_id);
 
 		if (MainTitleUiScript.m_currentSpinId != p_id) 
 		{
@@ -901,7 +901,7 @@ public class CaoCaoZhuan : MonoBehaviour
 	void RunAudioManager()
 	{
 		AudioSource p_audioSource = role.GetComponent<AudioSource> ();
-		float p_f1 = currSpeed / 1000f;
+		float p_f1 = currSpeed / GameTool.SPEED_EFFECT;
 		if (p_f1 >= 1f) 
 		{
 			p_audioSource.clip = m_roleAudioClipList [0];
@@ -1215,12 +1215,12 @@ public class CaoCaoZhuan : MonoBehaviour
 		{
 			bestRound = m_currentScore;
 			MainTitleUiScript.m_bestScore = m_currentScore;
-			PlayerPrefs.SetInt ("SAVE_BEST", m_currentScore);
+			PlayerPrefs.SetInt (GameTool.SAVE_BEST, m_currentScore);
 		}
 		bestScoreTxt.text = bestRound.ToString ();
 
 		MainTitleUiScript.m_totalSpins += m_currentScore;
-		PlayerPrefs.SetInt("SAVE_TOTAL_SPINS",MainTitleUiScript.m_totalSpins);
+		PlayerPrefs.SetInt(GameTool.SAVE_TOTAL_SPINS,MainTitleUiScript.m_totalSpins);
 		allScoreTxt.text = MainTitleUiScript.m_totalSpins.ToString ();
 		m_resultCollectText.text = m_currentScore.ToString ();
 
