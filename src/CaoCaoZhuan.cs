@@ -901,12 +901,12 @@ public class CaoCaoZhuan : MonoBehaviour
 	void RunAudioManager()
 	{
 		AudioSource p_audioSource = role.GetComponent<AudioSource> ();
-		float p_f1 = currSpeed / GameTool.SPEED_EFFECT;
-		if (p_f1 >= 1f) 
+		float p_speed = currSpeed / GameTool.SPEED_EFFECT;
+		if (p_speed >= 1f) 
 		{
 			p_audioSource.clip = m_roleAudioClipList [0];
 		}
-		else if (p_f1 < 1 && p_f1 >= 0.3) 
+		else if (p_speed < 1 && p_speed >= 0.3) 
 		{
 			p_audioSource.clip = m_roleAudioClipList [1];
 		}
@@ -931,25 +931,25 @@ public class CaoCaoZhuan : MonoBehaviour
 			return;
 		}
 
-		float p_f3 = (currSpeed - 300) / (speedMax * 0.8f);
+		float p_alpha = (currSpeed - 300) / (speedMax * 0.8f);
 
-		if (p_f3 >= 1) 
+		if (p_alpha >= 1) 
 		{
 			if (!m_roleRunEffect.gameObject.activeSelf) {
 				m_roleRunEffect.gameObject.SetActive (true);
 			}
-			p_f3 = 1;
+			p_alpha = 1;
 		}
 
-		if (p_f3 < 0) 
+		if (p_alpha < 0) 
 		{
-			p_f3 = 0;
+			p_alpha = 0;
 		}
 
 		for (int i = 0; i < m_roleRunEffectParticleList.Count; i++) 
 		{
 			Color p_currentColor = m_roleRunEffectParticleColorList [i];
-			Color p_newColor = new Color (p_currentColor.r, p_currentColor.g, p_currentColor.b, p_currentColor.a * p_f3);
+			Color p_newColor = new Color (p_currentColor.r, p_currentColor.g, p_currentColor.b, p_currentColor.a * p_alpha);
 			m_roleRunEffectParticleList [i].startColor = p_newColor/255f;
 		}
 	}
@@ -1497,8 +1497,8 @@ public class CaoCaoZhuan : MonoBehaviour
 		//展示数字滚动动画,每次滚动出不一样的整数划分
 		if(m_scoreDisplayList != null)
 		{
-			int p_value1 = m_scoreDisplayList.Count > 0 ? m_scoreDisplayList [m_scoreDisplayList.Count - 1] : 0;
-			if (p_round > 0 && p_round > p_value1 && !m_scoreDisplayList.Contains (p_round)) 
+			int p_lastRound = m_scoreDisplayList.Count > 0 ? m_scoreDisplayList [m_scoreDisplayList.Count - 1] : 0;
+			if (p_round > 0 && p_round > p_lastRound && !m_scoreDisplayList.Contains (p_round)) 
 			{
 				m_scoreDisplayList.Add (p_round);
 			}		

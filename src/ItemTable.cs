@@ -66,11 +66,11 @@ public class ItemTable : TableAsset<int, ItemInfo>
 		// Runs once per process: the IAP root object survives scene loads.
 		if (IAPDemo1.Instance != null)
 			return;
-		GameObject Game_Root_obj = new GameObject ("UnityIAP");
-		GameObject.DontDestroyOnLoad (Game_Root_obj);
+		GameObject iapObject = new GameObject ("UnityIAP");
+		GameObject.DontDestroyOnLoad (iapObject);
 		// Decided from the scene loaded at this moment, before the component starts.
 		IAPDemo1.IsExample = Application.loadedLevelName == "IAP";
-		IAPDemo1 gameRoot = Game_Root_obj.AddComponent<IAPDemo1> ();
-		gameRoot.Init ();
+		IAPDemo1 iap = iapObject.AddComponent<IAPDemo1> ();
+		iap.Init ();
 	}
 }

@@ -59,8 +59,8 @@ public class MainTitleUiScript : MonoBehaviour
             //转动背景
             if (itemInfo.type == 1)
             {
-                int spinId = PlayerPrefs.GetInt(GameTool.SAVE_SPIN_LIST + itemInfo.id, 0);
-                if (spinId > 0)
+                int owned = PlayerPrefs.GetInt(GameTool.SAVE_SPIN_LIST + itemInfo.id, 0);
+                if (owned > 0)
                 {
                     m_hasSpinsList.Add(itemInfo.id);
                 }

@@ -62,8 +62,8 @@ public class NumberObjectScript : MonoBehaviour {
 	private Sprite GetSprite(int _value){
 		for(int i=0;i<m_numberSpriteList.Count;i++){
 			// Sprite names must parse as integers.
-			int _spriteName = int.Parse(m_numberSpriteList[i].name);
-			if(_value == _spriteName){
+			int _spriteValue = int.Parse(m_numberSpriteList[i].name);
+			if(_value == _spriteValue){
 				return m_numberSpriteList[i];
 			}
 		}
