@@ -300,9 +300,9 @@ public class CaoCaoZhuan : MonoBehaviour
 				OnClickShopSelectButton (p_buttonSelect.gameObject);
 			});
 
-			p_object.transform.FindChild ("SliderSpeed").GetComponent<Slider> ().value = ((float)p_itemInfo.speed)/100f;
-			p_object.transform.FindChild ("SliderWeight").GetComponent<Slider> ().value = ((float)p_itemInfo.weight)/100f;
-			p_object.transform.FindChild ("SliderQualty").GetComponent<Slider> ().value = ((float)p_itemInfo.spin_quality)/100f;
+			p_object.transform.FindChild ("SliderSpeed").GetComponent<Slider> ().value = p_itemInfo.speed / 100f;
+			p_object.transform.FindChild ("SliderWeight").GetComponent<Slider> ().value = p_itemInfo.weight / 100f;
+			p_object.transform.FindChild ("SliderQualty").GetComponent<Slider> ().value = p_itemInfo.spin_quality / 100f;
 
 			p_object.transform.FindChild ("TextSpeed").GetComponent<Text> ().text = MainTitleUiScript.m_languageTool.Word (9);
 			p_object.transform.FindChild ("TextWeight").GetComponent<Text> ().text = MainTitleUiScript.m_languageTool.Word (10);
@@ -368,8 +368,7 @@ public class CaoCaoZhuan : MonoBehaviour
 		{
 			m_effectObject.transform.GetChild (i).gameObject.SetActive (false);
 		}
-		Transform p_transform = m_effectObject.transform.FindChild (p_itemInfo.animation);
-		m_roleRunEffect = p_transform;
+		m_roleRunEffect = m_effectObject.transform.FindChild (p_itemInfo.animation);
 		m_roleRunEffect.localEulerAngles = this.role.transform.localEulerAngles;
 		m_roleRunEffect.gameObject.SetActive (false);
 
@@ -645,9 +644,7 @@ public class CaoCaoZhuan : MonoBehaviour
 		//拖尾的颜色还原之前那样
 		for (int i = 0; i < m_roleRunEffectParticleList.Count; i++) 
 		{
-			Color p_currentColor = m_roleRunEffectParticleColorList [i];
-			Color p_newColor = new Color (p_currentColor.r, p_currentColor.g, p_currentColor.b, p_currentColor.a);
-			m_roleRunEffectParticleList [i].startColor = p_newColor/255f;
+			m_roleRunEffectParticleList [i].startColor = m_roleRunEffectParticleColorList [i]/255f;
 		}
 
 		for (int i = 0; i < m_effectObject.transform.childCount; i++) 
@@ -704,7 +701,6 @@ public class CaoCaoZhuan : MonoBehaviour
 	{
 		ItemInfo p_itemInfo = TableManager.GetInstance ().itemTable.GetById (MainTitleUiScript.m_currentSpinId);
 		float p_speed = p_itemInfo.speed / 100f;
-		float p_weight = p_itemInfo.weight / 100f;
 		float p_qualty = p_itemInfo.spin_quality / 100f;
 
 		speedMax = speedBarMax * (1 + p_speed * 4) / 2;
@@ -782,10 +778,10 @@ public class CaoCaoZhuan : MonoBehaviour
 		ItemInfo p_itemInfo = TableManager.GetInstance ().itemTable.GetById (MainTitleUiScript.m_currentSpinId);
 		float p_weight = p_itemInfo.weight / 100f;
 
-		int p_round = ((1 + Mathf.FloorToInt(rotationAll / 360f)));
+		int p_round = 1 + Mathf.FloorToInt(rotationAll / 360f);
 		if (Time.time - m_roleDumpTime >= 0.1f)
 		{
-			dumpRate = 0.997f - Mathf.Pow((1f - p_weight) * 0.08f, (float)p_round);
+			dumpRate = 0.997f - Mathf.Pow((1f - p_weight) * 0.08f, p_round);
 			m_roleDumpTime = Time.time;
 		}
 	}
@@ -1188,8 +1184,7 @@ public class CaoCaoZhuan : MonoBehaviour
 
 		for (int i = 0; i < m_roleRunEffectParticleList.Count; i++) 
 		{
-			Color p_newColor = m_roleRunEffectParticleColorList [i] / 255f;
-			m_roleRunEffectParticleList [i].startColor = p_newColor;
+			m_roleRunEffectParticleList [i].startColor = m_roleRunEffectParticleColorList [i] / 255f;
 		}
 
 		m_gameNumberObject.gameObject.SetActive (false);
@@ -1456,8 +1451,7 @@ public class CaoCaoZhuan : MonoBehaviour
 
 	void SendRankCallback(string _value)
 	{
-		string p_arr = _value.Split ('"')[1];
-		m_accountRankValueText.text = p_arr;
+		m_accountRankValueText.text = _value.Split ('"')[1];
 	}
 
 
@@ -1486,7 +1480,7 @@ public class CaoCaoZhuan : MonoBehaviour
 
 		m_speedArrow.localEulerAngles = new Vector3 (0, 0, -rotate);
 
-		int p_round = ((Mathf.FloorToInt(rotationAll / 360f)));
+		int p_round = Mathf.FloorToInt(rotationAll / 360f);
 
 		m_spinText.text = p_round.ToString ();
 

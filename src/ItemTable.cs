@@ -35,8 +35,7 @@ public class ItemInfo
 	public string[] GetSound ()
 	{
 		// "a,b" gives {"a","b"}; a null sound throws.
-		string[] result = sound.Split (',');
-		return result;
+		return sound.Split (',');
 	}
 }
 
