@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// The game's jobs, driven through the main scene as the start program builds and runs it.
+// Playing the game through the main scene, as the start program builds and runs it.
 public class GameTests
 {
 	[Fact]
